@@ -1,0 +1,6 @@
+using UnityEngine;
+
+
+[AddComponentMenu( "Valuables/AbstractSquare" )]
+public abstract class AbstractSquare : MonoBehaviour {
+}

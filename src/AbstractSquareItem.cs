@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Abstract class for grid item attached onto a specific square
+/// </summary>
+[AddComponentMenu( "Valuables/AbstractSquareItem" )]
+public class AbstractSquareItem : MonoBehaviour {
+
+    // State-based properties
+    public bool collectible;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarNode : MonoBehaviour {
+	
+	public bool wait;
+}

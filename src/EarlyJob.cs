@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class EarlyJob
+{
+	public int wealth;
+	public SquareItemType[] likes;
+	public SquareItemType[] dislikes;
+}
