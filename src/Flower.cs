@@ -11,6 +11,7 @@ public class Flower : Tool, IMouseMover
 	public Texture2D pickupIcon;
 	public Texture2D emptyPickupIcon;
 	public string pickupName;
+	public GameObject groundEffect;
 
 	public int pickFlowerTutorialIndex = 10;
 	public int placeFlowerTutorialIndex = 11;
@@ -37,13 +38,12 @@ public class Flower : Tool, IMouseMover
 		{
 			if(selection.item != null && selection.item.type.category == StockCategory.Flower)
 			{
-				Vector3 dropPoint = selection.itemHolderPoint + new Vector3(0f, -0.15f, 0f);
+				Vector3 dropPoint = selection.transform.position + new Vector3(0f, -0.15f, 0f);
 
-				yield return StartCoroutine( selection.DestroyItem(this) );
-				Spender.SpendCategory(selection.item.type.category, this);
-				selection.UpdateSquare();
+				Grid.DestroyItem(selection.location);
+				Stock.stock[selection.item.type].owned++;
 
-				SquareEffect popoutEffect = PrefabPool.Instantiate( SquareEffect.groundEffects[0] );
+				GameObject popoutEffect = (GameObject)Instantiate(groundEffect, dropPoint, Quaternion.identity);
 				popoutEffect.transform.position = dropPoint;
 
 				OverlayCamera.SetShake();
@@ -56,17 +56,10 @@ public class Flower : Tool, IMouseMover
 				popoutEffect.GetComponent<Rigidbody>().AddForce(force * 10f, ForceMode.Impulse);
 
 
-				if(selection.details != null)
-				{
-					// Remove details under the flower
-					yield return StartCoroutine(selection.RemoveDetail());
-				}
-				selection.ResetState();
-
 				if(!finishedPickTutorial)
 				{
 					finishedPickTutorial = true;
-					Tutorial.Trigger(pickFlowerTutorialIndex);
+					Tutorials.Action(pickFlowerTutorialIndex);
 				}
 			} else {
 				audio.PlayOneShot(invalidSound);
@@ -78,20 +71,13 @@ public class Flower : Tool, IMouseMover
 
 				audio.PlayOneShot(flowerPlaceSound);
 
-				yield return StartCoroutine(selection.AddItem(prefab, this));
-				Spender.SpendCategory(prefab.category, this);
-
-				if(selection.details != null)
-				{
-					// Remove details under the flower
-					yield return StartCoroutine(selection.RemoveDetail());
-				}
-				selection.ResetState();
+				Grid.PlaceItem(selection.location, prefab);
+				Stock.stock[prefab].owned--;
 
 				if(!finishedPlaceTutorial)
 				{
 					finishedPlaceTutorial = true;
-					Tutorial.Trigger(placeFlowerTutorialIndex);
+					Tutorials.Action(placeFlowerTutorialIndex);
 				}
 			} else {
 				audio.PlayOneShot(invalidSound);

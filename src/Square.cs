@@ -219,6 +219,8 @@ public class Square : AbstractSquare, ITooltipped, IValuable, INamed
 	
 	public void LoadFromXml(XmlReader reader)
 	{
-	
+		if (reader.LocalName != "squareitem") return;
+		SquareItemType itemType = Grid.GetSquareItemTypeFromName(reader.GetAttribute("type"));
+		if (itemType != null) Grid.PlaceItem(location, itemType).LoadFromXml(reader);
 	}
 }

@@ -39,7 +39,10 @@ public class SquareItem : AbstractSquareItem, ITooltipped, IValuable
 	
 	public void LoadFromXml(XmlReader reader)
 	{
-	
+		transform.rotation = new Quaternion(
+			XmlConvert.ToSingle(reader.GetAttribute("rx")), XmlConvert.ToSingle(reader.GetAttribute("ry")),
+			XmlConvert.ToSingle(reader.GetAttribute("rz")), XmlConvert.ToSingle(reader.GetAttribute("rw")));
+		reader.ReadStartElement("squareitem");
 	}
 	
 	public void Init(Square square)

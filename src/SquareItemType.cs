@@ -3,6 +3,7 @@ using UnityEngine;
 [AddComponentMenu("Valuables/SquareItemType")]
 public class SquareItemType : AbstractSquareItem, IValuable, IStockable, INamed, ITooltipped
 {
+	public const int PoorNPC = JobType.NORMAL, AverageNPC = JobType.AVERAGE, RichNPC = JobType.RICH, SuperRichNPC = JobType.SUPERRICH;
 	public int startAmount = 0;
 	public bool special = false;
 	public bool passable = false;

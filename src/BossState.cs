@@ -1,0 +1,1 @@
+public enum BossState { Unreachable, Available, Accepted, Selling, InTransit, Unlocked, Buried, Complete, Failed }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[AddComponentMenu("Cars/CarPath")]
+public class CarPath : MonoBehaviour {
+	
+	public CarNode[] path;
+}

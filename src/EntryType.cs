@@ -1,0 +1,1 @@
+public enum EntryType { NoGrave, NotExpensiveEnough, CantReach, MagicItem, LikeSatisfied, DislikeUnsatisfied, NiceThing, But, Zombies }

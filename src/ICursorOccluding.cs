@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface ICursorOccluding {
+	bool OccludesPosition(Vector2 position);
+}

@@ -1,0 +1,3 @@
+public interface IEvent {
+	void Trigger(int id);
+}

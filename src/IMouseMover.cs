@@ -1,0 +1,4 @@
+public interface IMouseMover {
+	void Arrived();
+	void Failed();
+}

@@ -1,0 +1,3 @@
+public interface IValuable {
+	int Value { get; }
+}

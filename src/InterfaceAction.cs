@@ -1,0 +1,1 @@
+public enum InterfaceAction { MENUOPEN, MENUCLOSE, TOOLS, SHOWGAMEGUI, SYSMENU }

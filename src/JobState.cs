@@ -1,0 +1,1 @@
+public enum JobState { New, Accepted, Assigned, FuneralStart, Buried, Finished }

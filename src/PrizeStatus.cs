@@ -1,0 +1,1 @@
+public enum PrizeStatus { HIDDEN, AVAILABLE, OWNED }

@@ -1,0 +1,1 @@
+public enum StockCategory { None, Headstone, Structure, Flower }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SubbedAudioClip {
+	public AudioClip audioClip;
+	public string subtitle = "";
+}

@@ -1,0 +1,1 @@
+public enum TileType { NONE, Grass, DirtPath, CobblePath }

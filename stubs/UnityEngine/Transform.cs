@@ -1,0 +1,103 @@
+// Stand-in for Unity's engine (not Unity): Transform, a position and rotation kept relative to the parent (scale is stored only).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+
+	public sealed class Transform : Component
+	{
+		internal Vector3 localPos = Vector3.zero;
+		internal Quaternion localRot = Quaternion.identity;
+		internal Transform parentT;
+		internal List<Transform> children = new List<Transform>();
+
+		public Vector3 localScale = Vector3.one;
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+
+		public Vector3 position {
+			get { return parentT == null ? localPos : parentT.rotation * localPos + parentT.position; }
+			set { localPos = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * (value - parentT.position); }
+		}
+
+		public Quaternion rotation {
+			get { return parentT == null ? localRot : parentT.rotation * localRot; }
+			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Transform parent {
+			get { return parentT; }
+			set {
+				Vector3 p = position;
+				Quaternion r = rotation;
+				SetParentRaw(value);
+				position = p;
+				rotation = r;
+			}
+		}
+
+		internal void SetParentRaw(Transform p) {
+			if (parentT != null) parentT.children.Remove(this);
+			parentT = p;
+			if (p != null) p.children.Add(this);
+		}
+
+		public Transform root {
+			get {
+				Transform t = this;
+				while (t.parentT != null) t = t.parentT;
+				return t;
+			}
+		}
+
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+
+		public Transform Find(string name) {
+			Transform t = this;
+			foreach (string part in name.Split('/')) {
+				Transform next = null;
+				foreach (Transform c in t.children)
+					if (c.name == part) { next = c; break; }
+				if (next == null) return null;
+				t = next;
+			}
+			return t;
+		}
+
+		public bool IsChildOf(Transform p) {
+			for (Transform t = this; t != null; t = t.parentT)
+				if (t == p) return true;
+			return false;
+		}
+
+		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
+			Vector3 dir = worldPosition - position;
+			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
+		}
+
+		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo) {
+			if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulerAngles);
+			else rotation = Quaternion.Euler(eulerAngles) * rotation;
+		}
+
+		public void Translate(Vector3 translation) { position = position + rotation * translation; }
+
+		public Vector3 TransformPoint(Vector3 p) { return rotation * p + position; }
+		public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+	}
+}
