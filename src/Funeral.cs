@@ -33,8 +33,12 @@ public class Funeral : MonoBehaviour {
 	
 	/* The free squares beside the grave that a path reaches from the spawn point. */
 	public static List<Square> ValidSquares(Grave grave, IntVector2 from) {
+		return Beside(grave.graveSquares, from);
+	}
+	
+	static List<Square> Beside(Square[] squares, IntVector2 from) {
 		List<Square> beside = new List<Square>();
-		foreach (Square g in grave.graveSquares) {
+		foreach (Square g in squares) {
 			for (int x = -1; x <= 1; x++) {
 				for (int y = -1; y <= 1; y++) {
 					Square s = Grid.GetSquare(g.location + new IntVector2(x, y));
@@ -115,9 +119,11 @@ public class Funeral : MonoBehaviour {
 		}
 		if (soul) soul.End();
 		
+		List<Square> exits = Beside(new Square[] { Grid.GetSquare(spawn) }, spawn);
+		Vector3 exit = exits.Count > 0 ? exits[0].transform.position : home;
 		foreach (Funeralgoer goer in walkers) {
 			if (!goer) continue;
-			goer.StartCoroutine(goer.Leave(home));
+			goer.StartCoroutine(goer.Leave(exit, home));
 			yield return new WaitForSeconds(leaveSpacing);
 		}
 		while (walkers.Exists(delegate(Funeralgoer g) { return g != null; })) {

@@ -39,8 +39,12 @@ public class Funeralgoer : MonoBehaviour {
 		arrived = true;
 	}
 	
-	public IEnumerator Leave(Vector3 home) {
-		yield return StartCoroutine(WalkTo(home, home));
+	/* Back along the paths to exit, a free square beside the hearse, then into it. */
+	public IEnumerator Leave(Vector3 exit, Vector3 home) {
+		yield return StartCoroutine(WalkTo(exit, home));
+		while (!MoveTowards(transform, home, speed)) {
+			yield return null;
+		}
 		if (generalDustPuff) Instantiate(generalDustPuff, transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}

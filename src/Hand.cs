@@ -7,7 +7,7 @@ public class Hand : Tool, IMouseMover {
 
 	Square targetSquare;
 
-	public bool CanPlaceOn(Square square) {
+	bool CanPlaceOn(Square square) {
 		if (square.item != null || square.HasGrave || !square.type.passable || !square.type.canContainItems || square.type == Grid.noItemType || square.Special) {
 			return false;
 		}

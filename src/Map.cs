@@ -102,6 +102,8 @@ public class Map : MonoBehaviour {
 		
 			GUI.depth = -100;
 			GUI.skin = GraveyardGUI.skin;
+			if( !showingMap && InterfaceStates.AllowedAction(InterfaceAction.SHOWGAMEGUI) && GUI.Button(new Rect(203, 10, 80, 30), "Map") )
+				ToggleMap();
 		
 			// ROTATE the map coordinates around so we can rotate the map by modifying mapRotation
 			if( mapRotation < fullyHiddenRotation ){

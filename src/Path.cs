@@ -74,6 +74,7 @@ public class Path : Tool {
 	public void ConnectPaths() {
 		lastConnected++;
 		Queue<Square> open = new Queue<Square>();
+		if (roadSquares == null) return;
 		foreach (Vector2 road in roadSquares) {
 			Connect(Grid.GetSquare((IntVector2)road), open);
 		}

@@ -29,7 +29,7 @@ public class Shovel : Tool, IMouseMover {
 		return s != null && s != avoid && !s.HasGrave && s.item == null && s.type.passable && s.type.canContainItems && s.type != Grid.noItemType && !s.Special;
 	}
 
-	public static bool FindGraveSelection(Square square, Square avoid, out Rect selection) {
+	static bool FindGraveSelection(Square square, Square avoid, out Rect selection) {
 		selection = new Rect();
 		if (!Free(square, avoid)) return false;
 		foreach (IntVector2 d in graveDirections) {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class SystemMenu : MonoBehaviour, ICursorOccluding {
 	public static Vector2 scrollPosition;
 	private Tab tab;
-	public static IntVector2 windowSize;
+	public static IntVector2 windowSize = new IntVector2( 600, 500 );
 	private Rect window;
 	private Rect menuButtonRect;
 	public Vector2 confirmQuitSize;
@@ -135,6 +135,7 @@ public class SystemMenu : MonoBehaviour, ICursorOccluding {
 			InterfaceStates.SetAndPush( InterfaceState.MENU );
 			TimeManager.Pause();
 			showMenu = true;
+			confirmingQuit = false;
 			tab = Tab.System;
 		}
 	}
@@ -149,6 +150,30 @@ public class SystemMenu : MonoBehaviour, ICursorOccluding {
 			InterfaceStates.Pop();
 			TimeManager.UnPause();
 			showMenu = false;
+		}
+	}
+	
+	protected void OnGUI() {
+		GUI.skin = GraveyardGUI.skin;
+		GUI.depth = -60;
+		menuButtonRect = new Rect( 113, 10, 80, 30 );
+		window = GUIUtilityx.CentredRect( windowSize );
+		
+		if( !showMenu )
+		{
+			if( InterfaceStates.AllowedAction( InterfaceAction.SHOWGAMEGUI ) && GUI.Button( menuButtonRect, "Menu" ) )
+				OpenMenu();
+		}
+		else if( confirmingQuit )
+			DoConfirmQuit();
+		else
+		{
+			GUILayout.BeginArea( window );
+			if( tab == Tab.System )
+				DoSystemTab();
+			else if( DoOptions() )
+				tab = Tab.System;
+			GUILayout.EndArea();
 		}
 	}
 	

@@ -154,6 +154,10 @@ public class TimeManager : MonoBehaviour {
     }
 
     // Event Handlers
+    void Awake() {
+        instance = this;
+    }
+
     void Update() {
         if ( pauseTime ) return;
 
@@ -170,7 +174,7 @@ public class TimeManager : MonoBehaviour {
 
         // Trigger any events that happen BEFORE the time is incremented
         foreach ( TimeEvent timeEvent in events ) {
-            if ( timeEvent.time > timeOfDay && timeEvent.time < now ) {
+            if ( timeEvent.time > timeOfDay && timeEvent.time <= now ) {
                 timeEvent.eventAtTime.Trigger( timeEvent.id );
             }
         }

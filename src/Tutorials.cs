@@ -579,6 +579,50 @@ public class Tutorials : MonoBehaviour, ICursorOccluding {
         reader.ReadEndElement();// end element for tutorials
     }
     
+    void OnGUI()
+    {
+        GUI.skin = GraveyardGUI.skin;
+        GUI.depth = -99;
+        popupRect = new Rect((Screen.width - width) / 2, (Screen.height - height) / 2, width, height);
+
+        if (storeMenuOpen && displayStoreHelp && playerWantsTutorials)
+        {
+            if (storeAudio && speaker.clip != storeAudio)
+                TutorialAudio(storeAudio);
+            GUI.Label(storeHelpRect, storeHelp, "tutorialBox");
+        }
+
+        bool stagePopup = ShowTutorials() && stage >= 0 && stage < stages.Length && stages[stage].name != "" && !IsNudgeStage();
+        if (quitTutorialDialogue)
+        {
+            GUILayout.BeginArea(popupRect, GUIStyle.none);
+            GUILayout.BeginVertical("TutorialBox");
+            GUILayout.Label("Do you want to quit the tutorial?", "TutorialText");
+            GUILayout.BeginHorizontal();
+            if (GUILayout.Button("Yes", "TutorialButton"))
+            {
+                playerWantsTutorials = false;
+                showingTip = false;
+                ScreenspaceIndicatorManager.ClearAllIndicators();
+            }
+            if (GUILayout.Button("No", "TutorialButton") || !playerWantsTutorials)
+                quitTutorialDialogue = false;
+            GUILayout.EndHorizontal();
+            GUILayout.EndVertical();
+            GUILayout.EndArea();
+        }
+        else if (ShowTutorials() && stage == -1 && TimeManager.instance.day == 1)
+        {
+            TutorialIntro();
+        }
+        else if (showingTip || stagePopup)
+        {
+            ActivatePopup(showingTip ? currentTipDelay : 0f);
+            if (popupAlpha > 0f)
+                GUIPopupBox(showingTip ? currentTipString : stages[stage].name, !showingTip);
+        }
+    }
+
     void GUIPopupBox(string s, bool mainTut)
     {
         Color c = new Color(1, 1, 1, popupAlpha);

@@ -51,6 +51,14 @@ public static class Host
 		return v;
 	}
 
+	// A new graveyard from the title menu, played into the main scene; the welcome popup answered as a veteran or not.
+	public static void NewGame(bool tutorial)
+	{
+		Start();
+		Do("click Start", "frames 2", "type Bob\\n", "frames 2", "type Yard\\n", "frames 2", "click Ok", "frames 10");
+		Do(tutorial ? "click This is my first time playing" : "click I'm a seasoned graveyard veteran", "frames 5");
+	}
+
 	public static void Do(params string[] commands)
 	{
 		foreach (string c in commands) Program.Run(c);

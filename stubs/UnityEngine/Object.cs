@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float delay) {
 			if (!IsNull(obj)) Engine.QueueDestroy(obj, delay);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject;
@@ -49,11 +48,6 @@ namespace UnityEngine
 			Array arr = Array.CreateInstance(type.IsSubclassOf(typeof(Object)) ? type : typeof(Object), found.Count);
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
-		}
-
-		public static Object FindObjectOfType(Type type) {
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static Object Instantiate(Object original) {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public sealed class Transform : Component
 	{
 		internal Vector3 localPos = Vector3.zero;
@@ -74,12 +72,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool IsChildOf(Transform p) {
-			for (Transform t = this; t != null; t = t.parentT)
-				if (t == p) return true;
-			return false;
-		}
-
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -88,16 +80,8 @@ namespace UnityEngine
 			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo) {
-			if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulerAngles);
-			else rotation = Quaternion.Euler(eulerAngles) * rotation;
-		}
-
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-
 		public Vector3 TransformPoint(Vector3 p) { return rotation * p + position; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+		public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
 	}
 }
