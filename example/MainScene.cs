@@ -13,6 +13,7 @@ public static partial class Scenes
 		MainCamera(new Vector3(9.5f, 16, -4), new Vector3(60, 0, 0));
 		Camera cam = Camera.main;
 		Comp<PlayerCameraControl>(cam.gameObject);
+		Comp<AudioSettings>(cam.gameObject);
 		Screenshot shot = Comp<Screenshot>(cam.gameObject);
 		shot.cam = cam;
 
@@ -81,6 +82,7 @@ public static partial class Scenes
 		time.day = 1;
 		time.oneWhitePixel = Tex("White Pixel", 1, 1);
 		time.dayStartSound = Clip("rooster", 2);
+		time.debug = true;
 
 		Managers(tools);
 		Tutorial();
@@ -330,6 +332,8 @@ public static partial class Scenes
 			s.damagedVersion = Child(s.gameObject, "Crumbling Mausoleum", Vector3.zero);
 			Comp<MeshRenderer>(s.niceVersion);
 			Comp<MeshRenderer>(s.damagedVersion);
+			Comp<DistanceMeshCuller>(s.niceVersion);
+			Comp<DistanceMeshCuller>(s.damagedVersion);
 			s.particleEmitters = new ParticleEmitter[] { Sparkle(s.gameObject, "Mausoleum Sparkle") };
 			s.funeralSquares = new Rect(x - 2, 12, 5, 2);
 			s.soulstreamSquare = new Vector2(x, 14);
@@ -531,6 +535,8 @@ public static partial class Scenes
 		Add<SubbedAudioManager>("Subbed Audio Manager").gameObject.AddComponent<AudioSource>();
 		Add<ScreenspaceIndicatorManager>("Screenspace Indicator Manager");
 		Add<Pause>("Pause");
+		Add<InactiveUpdate>("Inactive Update");
+		Comp<FPSDisplay>(Add<DisplayTime>("Debug Display").gameObject).displayRect = new Rect(10, 235, 100, 30);
 		for (int i = 0; i < 2; i++) {
 			GridSelection selection = Add<GridSelection>(i == 0 ? "Grave Selection" : "Tool Selection");
 			selection.layer = (GridSelection.Layer)i;
@@ -555,6 +561,7 @@ public static partial class Scenes
 		GameObject doorway = Child(dayEnd.houseExterior, "Doorway", new Vector3(1.5f, 1, 0));
 		Comp<BoxCollider>(doorway).size = new Vector3(0.5f, 2, 1);
 		Comp<MoveToDayEndCollider>(doorway).moveToDayEndParent = home;
+		Comp<CompoundCollider>(doorway);
 		dayEnd.houseInterior = Child(house, "House Interior", Vector3.zero);
 		GameObject machine = Child(dayEnd.houseInterior, "Answering Machine", Vector3.zero);
 		dayEnd.answeringAnim = Anim(machine, AnimClip("blink", 1));
@@ -618,10 +625,10 @@ public static partial class Scenes
 			Stage("", 11, "", true),
 			Stage("Watch the funeral, then read the family's report.", 11, "", true),
 			Stage("", 11, "", true),
-			Stage("Families pay more for graves by a path that leads to the road. Lay a path with the Path tool.", 12.5f, "Path", true),
+			Stage("Families pay more for graves by a path that leads to the road. Lay a path with the Path tool.__After that the afternoon is yours: dig, decorate, and take the next family's job.", 12.5f, "Path", true),
 			Stage("", 12.5f, "Path", true),
-			Stage("The afternoon is yours: dig, decorate, and take the next family's job.", 18, "", true),
-			Stage("It is getting late. Walk to the front step of your house, or click its door, to go to bed.", 23.9f, "", true),
+			Stage("", 18, "", true),
+			Stage("When the day's work is done, walk to the front step of your house, or click its door, to go to bed.", 23.9f, "", true),
 			Stage("", 23.9f, "", true),
 			Stage("", 23.9f, "", true)
 		};
@@ -644,12 +651,12 @@ public static partial class Scenes
 		t.useChiselIndex = 19;
 		t.engraveTheOneNameIndex = 21;
 		t.laidPathIndex = 27;
-		t.firstNudgeSegment = t.enterEndDayTutorial = 28;
+		t.firstNudgeSegment = t.thirdNudgeSegment = t.enterEndDayTutorial = 28;
 		t.endTheDayIndex = 30;
 		t.clickSleepIndex = 31;
 		t.walkIntoYardIndex = t.mustAcceptSecondJobIndex = t.enterDecorationTutorial = t.goToStructureDepotIndex = NoStage;
 		t.tookStructureIndex = t.placedStructureIndex = t.goToFlowerDepotIndex = t.tookFlowerIndex = t.placedFlowerIndex = NoStage;
-		t.thirdNudgeSegment = t.stageWhereYouCantAccept = t.declineJobIndex = NoStage;
+		t.stageWhereYouCantAccept = t.declineJobIndex = NoStage;
 		t.walkIntoYardArea = new Rect(1, 2, 14, 12);
 		t.tips = new SpecialTip[] {
 			Tip("stump", "Felled trees leave room for more graves."),

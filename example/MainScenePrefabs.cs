@@ -110,6 +110,7 @@ public static partial class Scenes
 		SquareItemType t = Special(name, "Talk to them.");
 		t.saved = false;
 		Comp<JobNPC>(t.gameObject).offer = offer;
+		Comp<CameraFacingBillboard>(Child(t.gameObject, "Talk Label", new Vector3(0, 2.2f, 0)));
 		return t;
 	}
 
@@ -118,6 +119,7 @@ public static partial class Scenes
 		SquareItemType t = Special(name, "The funeral director. Talk to him to start the funeral.");
 		t.saved = false;
 		Comp<FuneralNPC>(t.gameObject);
+		Comp<FaceCamera>(Child(t.gameObject, "Talk Label", new Vector3(0, 2.2f, 0)));
 		return t;
 	}
 

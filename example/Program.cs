@@ -29,24 +29,27 @@ public static class Program
 		{
 			case "frames": Frames(int.Parse(rest)); break;
 			case "wait":
-				float end = Time.time + float.Parse(rest, CultureInfo.InvariantCulture);
-				for (int i = 0; i < 200000 && Time.time < end && !Engine.quitRequested; i++) Engine.Frame();
+				float seconds = float.Parse(rest, CultureInfo.InvariantCulture);
+				float end = Time.time + seconds, realEnd = Time.realtimeSinceStartup + seconds;
+				// While paused (timeScale 0) the game clock stands still: then wait by the real clock.
+				while (Time.time < end && (Time.timeScale > 0 || Time.realtimeSinceStartup < realEnd) && !Engine.quitRequested) Engine.Frame();
 				break;
 			case "gui":
 				foreach (GUIRecorder.Control c in GUIRecorder.Last)
 					Console.WriteLine(c.kind + ": " + c.text + (c.style != "" ? " [" + c.style + "]" : ""));
 				break;
 			case "click":
-				int n = 1;
-				int hash = rest.LastIndexOf(" #");
-				if (hash >= 0 && int.TryParse(rest.Substring(hash + 2), out n)) rest = rest.Substring(0, hash);
-				else n = 1;
+				int n = Nth(ref rest);
 				GUIRecorder.Click(rest, n);
 				Engine.Frame();
 				break;
 			case "select": GUIRecorder.Select(rest); Engine.Frame(); break;
 			case "type": GUIRecorder.Type(rest.Replace("\\n", "\n")); Engine.Frame(); break;
-			case "slide": GUIRecorder.Slide(float.Parse(rest, CultureInfo.InvariantCulture)); Engine.Frame(); break;
+			case "slide":
+				int nth = Nth(ref rest);
+				GUIRecorder.Slide(float.Parse(rest, CultureInfo.InvariantCulture), nth);
+				Engine.Frame();
+				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 				Frames(2);
@@ -70,10 +73,20 @@ public static class Program
 				break;
 			case "quit": Engine.quitRequested = true; break;
 			case "help":
-				Console.WriteLine("frames N | wait S | gui | click TEXT [#n] | select TEXT | type TEXT | slide V | key NAME | mouse X Y | tile X Y | objects [TEXT] | quit");
+				Console.WriteLine("frames N | wait S | gui | click TEXT [#n] | select TEXT | type TEXT | slide V [#n] | key NAME | mouse X Y | tile X Y | objects [TEXT] | quit");
 				break;
 			default: Console.WriteLine("unknown command: " + words[0] + " (help lists them)"); break;
 		}
+	}
+
+	// A trailing " #n" picks the n-th matching control (from 1).
+	static int Nth(ref string rest)
+	{
+		int n;
+		int hash = rest.LastIndexOf(" #");
+		if (hash < 0 || !int.TryParse(rest.Substring(hash + 2), out n)) return 1;
+		rest = rest.Substring(0, hash);
+		return n;
 	}
 
 	static void Frames(int n)

@@ -95,7 +95,10 @@ public static partial class Scenes
 		difficulty.difficulty = 1;
 
 		EndgameManager endgame = Add<EndgameManager>("EndgameManager");
-		endgame.newspaper = Tex("Newspaper", 512, 512);
+		endgame.newspaper = Tex("Newspaper", 700, 500);
+		endgame.displayStats = true;
+		endgame.width = 700;
+		endgame.height = 500;
 
 		TitleMenu menu = Add<TitleMenu>("Title Menu");
 		menu.graveyardGUI = Skin;
@@ -130,11 +133,25 @@ public static partial class Scenes
 	static void OpeningCutscene()
 	{
 		MainCamera(new Vector3(0, 5, -10), new Vector3(20, 0, 0));
+		DollyZoom dolly = Comp<DollyZoom>(Camera.main.gameObject);
+		dolly.dollyToThisPoint = Obj("Dolly Target").transform;
+		dolly.dollyToThisPoint.position = new Vector3(0, 2, -4);
+		dolly.dollyOverSeconds = dolly.zoomOverSeconds = 4;
+		dolly.zoomToThisAngle = 30;
+		Comp<HelicopterBlade>(Child(Obj("Helicopter"), "Rotor", Vector3.up)).turningRate = 720;
 		Obj("Opening Cutscene").AddComponent(typeof(LoadLevelOnAwake));
 	}
 
+	// The trophy shelf: one trophy per prize, named as the prize (EndgameManager shows those won).
 	static void ClosingCutscene()
 	{
 		MainCamera(new Vector3(0, 5, -10), new Vector3(20, 0, 0));
+		EndgameTrophyManager shelf = Add<EndgameTrophyManager>("EndgameTrophyManager");
+		string[] prizes = { "Tractor", "Magic Item Set", "ZomB-Gone" };
+		shelf.trophies = new GameObject[prizes.Length];
+		for (int i = 0; i < prizes.Length; i++) {
+			shelf.trophies[i] = Child(shelf.gameObject, prizes[i], new Vector3(2 * i - 2, 1, 0));
+			Comp<MeshRenderer>(shelf.trophies[i]);
+		}
 	}
 }

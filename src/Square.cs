@@ -219,7 +219,11 @@ public class Square : AbstractSquare, ITooltipped, IValuable, INamed
 	
 	public void LoadFromXml(XmlReader reader)
 	{
-		if (reader.LocalName != "squareitem") return;
+		if (reader.LocalName != "squareitem")
+		{
+			Grid.DestroyItem(location);
+			return;
+		}
 		SquareItemType itemType = Grid.GetSquareItemTypeFromName(reader.GetAttribute("type"));
 		if (itemType != null) Grid.PlaceItem(location, itemType).LoadFromXml(reader);
 	}

@@ -9,6 +9,7 @@ namespace UnityEngine
 		{
 			public string kind, text, style;
 			public Rect rect;
+			public Color color;
 		}
 
 		class Act
@@ -26,7 +27,7 @@ namespace UnityEngine
 		public static void Click(string text, int n) { Queue('c', text, n < 1 ? 1 : n, 0); }
 		public static void Select(string text) { Queue('s', text, 1, 0); }
 		public static void Type(string text) { Queue('t', text, 1, 0); }
-		public static void Slide(float v) { Queue('v', "", 1, v); }
+		public static void Slide(float v, int n) { Queue('v', "", n < 1 ? 1 : n, v); }
 
 		static void Queue(char kind, string text, int n, float v) {
 			Act a = new Act();
@@ -59,7 +60,7 @@ namespace UnityEngine
 
 		internal static Control Add(string kind, string text, string style, Rect rect) {
 			Control c = new Control();
-			c.kind = kind; c.text = text ?? ""; c.style = style ?? ""; c.rect = rect;
+			c.kind = kind; c.text = text ?? ""; c.style = style ?? ""; c.rect = rect; c.color = GUI.color;
 			drawn.Add(c);
 			return c;
 		}
@@ -96,9 +97,11 @@ namespace UnityEngine
 		}
 
 		internal static bool Slid(out float v) {
-			Act a = Take('v');
+			Act a = live.Find(x => x.kind == 'v');
 			v = a == null ? 0 : a.v;
-			return a != null;
+			if (a == null || --a.n > 0) return false;
+			live.Remove(a);
+			return true;
 		}
 
 		static Act Take(char kind) {
