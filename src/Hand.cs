@@ -23,16 +23,6 @@ public class Hand : Tool, IMouseMover {
 		return square.item != null && square.item.collectible;
 	}
 
-	public override void OnSwitchTo(string subtoolName) {
-	}
-
-	public override void OnSwitchAway() {
-	}
-
-	public override Color HighlightColor(Square square) {
-		return CanUseOn(square) ? Color.white : Color.red;
-	}
-
 	public override bool MouseUp(Square square) {
 		if (!CanUseOn(square)) return false;
 		MoveControllerPathfinder.instance.MoveNextToSquare(square, this);

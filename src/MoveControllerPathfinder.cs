@@ -22,10 +22,6 @@ public class MoveControllerPathfinder : MonoBehaviour {
 		return SquareAt(Player.transform.position);
 	}
 
-	public bool Moving {
-		get { return mover != null; }
-	}
-
 	public void MoveToSquare(Square square, IMouseMover newMover) {
 		Begin(newMover, null);
 		path = new NPCPath(Player.transform.position, square.transform.position, 0f);

@@ -8,10 +8,17 @@ public abstract class Tool : MonoBehaviour {
 	public AudioClip invalidSound;
 
 	public abstract bool CanUseOn(Square s);
-	public abstract void OnSwitchTo(string subtoolName);
-	public abstract void OnSwitchAway();
-	public abstract Color HighlightColor(Square s);
 	public abstract bool MouseUp(Square s);
+
+	public virtual void OnSwitchTo(string subtoolName) {
+	}
+
+	public virtual void OnSwitchAway() {
+	}
+
+	public virtual Color HighlightColor(Square s) {
+		return CanUseOn(s) ? Color.white : Color.red;
+	}
 
 	public virtual int SubtoolCount {
 		get { return 0; }

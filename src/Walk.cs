@@ -8,16 +8,6 @@ public class Walk : Tool, IMouseMover {
 		return square.Passable;
 	}
 
-	public override void OnSwitchTo(string subtoolName) {
-	}
-
-	public override void OnSwitchAway() {
-	}
-
-	public override Color HighlightColor(Square square) {
-		return CanUseOn(square) ? Color.white : Color.red;
-	}
-
 	public override bool MouseUp(Square square) {
 		if (!CanUseOn(square)) return false;
 		MoveControllerPathfinder.instance.MoveToSquare(square, this);

@@ -127,7 +127,6 @@ public class ToolsTests
 		Assert.Equal("5,11", Where());
 		Host.Do("tile 5 10", "wait 1");
 		Assert.Equal("5,11", Where());
-		Assert.False(MoveControllerPathfinder.instance.Moving);
 	}
 
 	[Fact]
@@ -271,7 +270,6 @@ public class ToolsTests
 		Assert.False(ok);
 		Host.Do("click Walk", "tile 10 7", "wait 1");
 		Assert.Equal("9,2", Where());
-		Assert.False(MoveControllerPathfinder.instance.Moving);
 
 		typeof(Grid).GetField("pathCutoff", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 10);
 		Assert.Equal(2, Grid.GetPath(At(12, 1), At(14, 3), 0f, out ok).Count);

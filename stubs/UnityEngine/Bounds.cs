@@ -8,7 +8,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; ext = size * 0.5f; }
 
-		public Vector3 extents { get { return ext; } set { ext = value; } }
 		public Vector3 size { get { return ext * 2; } set { ext = value * 0.5f; } }
 		public Vector3 min { get { return center - ext; } }
 		public Vector3 max { get { return center + ext; } }
@@ -16,10 +15,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 p) {
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-		public bool Intersects(Bounds o) {
-			Vector3 lo = min, hi = max, olo = o.min, ohi = o.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
 		}
 	}
 }

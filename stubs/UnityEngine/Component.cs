@@ -17,10 +17,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent(typeof(Camera)) as Camera; } }
 		public AudioSource audio { get { return GetComponent(typeof(AudioSource)) as AudioSource; } }
 		public ParticleEmitter particleEmitter { get { return GetComponent(typeof(ParticleEmitter)) as ParticleEmitter; } }
-		public Rigidbody rigidbody { get { return GetComponent(typeof(Rigidbody)) as Rigidbody; } }
-		public Animation animation { get { return GetComponent(typeof(Animation)) as Animation; } }
-		public GUIText guiText { get { return GetComponent(typeof(GUIText)) as GUIText; } }
-		public GUITexture guiTexture { get { return GetComponent(typeof(GUITexture)) as GUITexture; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }

@@ -18,6 +18,5 @@ namespace UnityEngine
 	{
 		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Rect pixelInset;
 	}
 }

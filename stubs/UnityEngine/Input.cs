@@ -26,7 +26,6 @@ namespace UnityEngine
 			mousePosition = Vector3.zero;
 		}
 
-		public static bool anyKey { get { return down.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static bool GetKey(KeyCode key) { return down.Contains(key); }
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 

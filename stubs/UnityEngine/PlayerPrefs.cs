@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		internal static void Unload() { prefs = null; }
 
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) {
 			string v;

@@ -18,13 +18,6 @@ namespace UnityEngine
 				return v;
 			}
 		}
-		public static Vector2 insideUnitCircle {
-			get {
-				Vector2 v;
-				do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1);
-				return v;
-			}
-		}
 		public static Vector3 onUnitSphere {
 			get {
 				Vector3 v;

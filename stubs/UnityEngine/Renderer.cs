@@ -21,14 +21,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; }
 		}
 
-		public Material[] materials {
-			get {
-				for (int i = 0; i < mats.Length; i++) mats[i] = Own(mats[i]);
-				return (Material[])mats.Clone();
-			}
-			set { mats = (Material[])value.Clone(); }
-		}
-
 		Material Own(Material m) {
 			if (m != null && m.owner == this) return m;
 			Material own = m != null ? new Material(m) : new Material();

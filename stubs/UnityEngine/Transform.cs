@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 
 		public Vector3 position {
 			get { return parentT == null ? localPos : parentT.rotation * localPos + parentT.position; }
@@ -57,7 +56,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string name) {
