@@ -107,7 +107,6 @@ public static partial class Scenes
 		menu.creditStyle = new GUIStyle();
 		menu.creditStyle.name = "credits";
 		menu.maxNameLength = 20;
-		menu.SwitchToMode(MenuMode.ChooseProfile);
 	}
 
 	static DifficultyDef Def(string name, int cash, float repUp, float repDown, float markup, Texture medal)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [AddComponentMenu("Cars/CarController")]
-public class CarController : MonoBehaviour {
+public class CarController : MonoBehaviour, ICleanup {
 	
 	public CarPath carPath;
 	public SquareItemType spawningNPC;
@@ -12,7 +12,7 @@ public class CarController : MonoBehaviour {
 	
 	public float speed = 6f;
 	
-	bool started, leaving, finished;
+	bool started, leaving, finished, served;
 	SquareItem npc;
 	
 	public bool Started {
@@ -21,6 +21,10 @@ public class CarController : MonoBehaviour {
 	
 	bool IsHearse {
 		get { return spawningNPC != null && spawningNPC.GetComponent(typeof(FuneralNPC)) != null; }
+	}
+	
+	void Start() {
+		TimeManager.RegisterCleanup(this);
 	}
 	
 	public void Go() {
@@ -41,7 +45,6 @@ public class CarController : MonoBehaviour {
 	/* Drives node to node; at the first wait node the NPC gets out and the car waits until it is gone. */
 	IEnumerator Drive() {
 		CarNode[] nodes = carPath.path;
-		bool served = false;
 		for (int i = 1; i < nodes.Length; i++) {
 			while (!Funeralgoer.MoveTowards(transform, nodes[i].transform.position, speed)) {
 				yield return null;
@@ -74,6 +77,7 @@ public class CarController : MonoBehaviour {
 	void Finish() {
 		if (finished) return;
 		finished = true;
+		TimeManager.DeregisterCleanup(this);
 		if (IsHearse) {
 			FuneralScheduler.NotifyDone(carPath);
 		} else if (job != null && !Car.carQueue.HasOtherCar(this)) {
@@ -81,6 +85,23 @@ public class CarController : MonoBehaviour {
 		}
 		Car.carQueue.RemoveCar(this);
 		Destroy(gameObject);
+	}
+	
+	/* The day is over: the car leaves the road, unless a funeral is under way; a hearse whose funeral never began comes again. */
+	public void Cleanup() {
+		if (npc != null && npc.GetComponent(typeof(Funeral)) != null) return;
+		bool waiting = IsHearse && (npc != null || !served);
+		CleanupForLoad();
+		if (waiting && bossFuneral) {
+			FuneralScheduler.ScheduleBossFuneral();
+		} else if (waiting && job != null) {
+			FuneralScheduler.ScheduleFuneral(job);
+		}
+	}
+	
+	public void CleanupForLoad() {
+		ForceLeave();
+		Finish();
 	}
 	
 	/* Takes an NPC item off its square and out of the world. */

@@ -73,6 +73,7 @@ public class Flower : Tool, IMouseMover
 
 				Grid.PlaceItem(selection.location, prefab);
 				Stock.stock[prefab].owned--;
+				if(Stock.stock[prefab].owned <= 0) subtoolIndex = 0;
 
 				if(!finishedPlaceTutorial)
 				{

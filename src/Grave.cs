@@ -519,6 +519,9 @@ public class Grave {
 		this.job = job;
 		assigned = true;
 		headStone.collectible = false;
+		if (!finished) {
+			coffin = (Transform)UnityEngine.Object.Instantiate(coffinPrefabs[job.type < 2 ? 0 : 1],gravePit.position,headStone.transform.rotation);
+		}
 	}
 	
 	public void CoverGrave() {

@@ -98,11 +98,11 @@ public class GraveyardGUI : MonoBehaviour {
 			
 		if( verbose ){
 			GUILayout.Label("Normal items at a markup:", GUILayout.Width(200));
-			GUILayout.Label(percent+"%", "BonusLarge" );
+			GUILayout.Label(percent.ToString("G7")+"%", "BonusLarge" );
 		} else {
 			GUILayout.BeginVertical();
 			GUILayout.Label("Normal Markup");
-			GUILayout.Label(percent+"%", "BonusSmall" );
+			GUILayout.Label(percent.ToString("G7")+"%", "BonusSmall" );
 			GUILayout.EndVertical();
 		}
 		GUILayout.EndHorizontal();

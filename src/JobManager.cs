@@ -441,7 +441,7 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 		{
 			BossJob b = GetBossJob(instance.bossJobIndex);
 			
-			if (b.daysLeft <= 0 && b.state != BossState.Unlocked && b.state != BossState.Buried)
+			if (b.daysLeft <= 0 && b.state != BossState.Unlocked && b.state != BossState.Buried && b.state != BossState.Complete)
 			{
 				b.Fail();
 			}

@@ -106,12 +106,12 @@ public class SquareItem : AbstractSquareItem, ITooltipped, IValuable
 	
 	public void Tooltip()
 	{
+		type.Tooltip();
 	}
 	
 	public Vector2 TooltipSize()
 	{
-		Vector2 size = new Vector2(250, 200);
-		return size;
+		return type.TooltipSize();
 	}
 	
 	public int Order

@@ -23,6 +23,7 @@ public class TitleMenu : MonoBehaviour {
         SystemMenu.selectedRes = Mathf.Max(index, 0);
         
         SystemMenu.ReadQuality();
+        SwitchToMode(mode);
     }
     
     protected void Update() {

@@ -173,6 +173,31 @@ public class FuneralTests
 	}
 
 	[Fact]
+	public void AHearseLeftAloneComesAgainNextDayAndAReloadedGraveKeepsItsCoffinUntilTheFuneralFails()
+	{
+		Host.NewGame(false);
+		Grave g = Dug(10, 4);
+		Put("Bench", 9, 4, 11, 4, 9, 5);
+		Job job = Engrave(g);
+		Until(() => Grid.GetSquare(director).item != null, 10);
+		CarController hearse = Object.FindObjectsOfType(typeof(CarController)).Cast<CarController>().Single();
+		Host.Do("tile 0 14", "wait 6", "click Go to Sleep", "wait 4", "key Escape", "wait 6");
+		Assert.True(hearse == null);
+		Assert.Same(job, Object.FindObjectsOfType(typeof(CarController)).Cast<CarController>().Single().job);
+		Assert.Equal(JobState.Assigned, job.state);
+
+		Host.Do("key Escape", "click Quit to Main Menu", "click Quit", "frames 3", "click Start", "frames 2");
+		Host.Do("click OK", "frames 1", "select Yard", "frames 1", "click Ok", "frames 5");
+		g = Grid.GetSquare(new IntVector2(10, 4)).grave;
+		Assert.Equal(g.gravePit.position, g.coffin.position);
+		TalkToTheDirector();
+		Assert.True(Host.Shows("The grave was not worth what the family meant to pay."));
+		Host.Do("click Okay", "frames 2");
+		Assert.False(g.coffin);
+		Until(() => Object.FindObjectsOfType(typeof(CarController)).Length == 0, 10);
+	}
+
+	[Fact]
 	public void ReportListsMagicLikesDislikesSpacePathAndTheGraveItself()
 	{
 		Host.NewGame(false);

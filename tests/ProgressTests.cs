@@ -370,6 +370,9 @@ public class ProgressTests
 		first.state = BossState.Unlocked;
 		JobManager.IncrementDay();
 		Assert.Equal(BossState.Unlocked, first.state);
+		first.state = BossState.Complete;
+		JobManager.IncrementDay();
+		Assert.Equal(BossState.Complete, first.state);
 	}
 
 	[Fact]

@@ -252,6 +252,10 @@ public class ToolsTests
 		Host.Do("click Pick Flowers", "tile 5 7", "wait 3");
 		Assert.True(At(5, 7).item == null);
 		Assert.Equal(daisies, Owned("Daisies"));
+		Stock.stock[Type("Daisies")].owned = 1;
+		Host.Do("click Daisies", "tile 5 7", "wait 3", "tile 5 8", "wait 3");
+		Assert.Null(At(5, 8).item);
+		Assert.Equal(0, Owned("Daisies"));
 	}
 
 	[Fact]
