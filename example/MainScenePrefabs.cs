@@ -282,6 +282,7 @@ public static partial class Scenes
 		int digs = 3;
 		gravePit = Shaped("Grave Pit");
 		Comp<BoxCollider>(gravePit.gameObject).size = new Vector3(1, 0.2f, 2);
+		Comp<GraveInfo>(gravePit.gameObject);
 		graveMask = Shaped("Grave Mask");
 		graveCover = Shaped("Grave Cover");
 		graveMeshes = Meshes("Grave Pit", digs);
