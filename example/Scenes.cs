@@ -1,5 +1,6 @@
 // The host's scenes: what Unity's editor would have saved, built in code with plain values and blank art.
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -139,7 +140,17 @@ public static partial class Scenes
 		dolly.dollyOverSeconds = dolly.zoomOverSeconds = 4;
 		dolly.zoomToThisAngle = 30;
 		Comp<HelicopterBlade>(Child(Obj("Helicopter"), "Rotor", Vector3.up)).turningRate = 720;
-		Obj("Opening Cutscene").AddComponent(typeof(LoadLevelOnAwake));
+		GameObject load = Obj("Opening Cutscene");
+		load.AddComponent(typeof(LoadLevelOnAwake));
+		load.active = false;
+		dolly.StartCoroutine(SwitchOn(load, dolly.dollyOverSeconds));
+	}
+
+	// The cutscene's animation: switches the object on once the dolly has ended.
+	static IEnumerator SwitchOn(GameObject g, float seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		g.active = true;
 	}
 
 	// The trophy shelf: one trophy per prize, named as the prize (EndgameManager shows those won).

@@ -55,7 +55,7 @@ public static class Host
 	public static void NewGame(bool tutorial)
 	{
 		Start();
-		Do("click Start", "frames 2", "type Bob\\n", "frames 2", "type Yard\\n", "frames 2", "click Ok", "frames 10");
+		Do("click Start", "frames 2", "type Bob\\n", "frames 2", "type Yard\\n", "frames 2", "click Ok", "wait 4.5");
 		Do(tutorial ? "click This is my first time playing" : "click I'm a seasoned graveyard veteran", "frames 5");
 	}
 

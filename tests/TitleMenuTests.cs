@@ -74,7 +74,7 @@ public class TitleMenuTests
 		Assert.True(File.Exists(Profile.saveDirectoryPrefix + "Hill.xml"));
 		Assert.Equal("Hill", Profile.currentGraveyard);
 		Assert.Equal(2, Difficulty.loadScreenDifficulty);
-		Host.Do("frames 2");
+		Host.Do("wait 4.5");
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal(2, Difficulty.instance.difficulty);
 		Assert.Equal(1000, Player.money);
