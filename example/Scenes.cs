@@ -65,18 +65,34 @@ public static partial class Scenes
 		MainCamera(new Vector3(0, 1, -10), Vector3.zero);
 		SplashParade parade = Add<SplashParade>("Splash Parade");
 		parade.splashGUITex = new GUITexture[3];
-		for (int i = 0; i < parade.splashGUITex.Length; i++) parade.splashGUITex[i] = Add<GUITexture>("Splash " + i);
+		float s = parade.secondsPerSplash;
+		for (int i = 0; i < parade.splashGUITex.Length; i++) {
+			parade.splashGUITex[i] = Add<GUITexture>("Splash " + i);
+			Comp<FadeAlpha>(parade.splashGUITex[i].gameObject).alphaTimes = new FadeAlpha.AlphaTime[] { Window(i * s, i * s + 1, 0, 1), Window(i * s + s, i * s + s + 1, 1, 0) };
+		}
 		parade.blackScreenFader = Add<FadeAlpha>("Black Screen");
 		parade.blackScreenFader.gameObject.AddComponent(typeof(GUITexture));
 		parade.blackScreenFader.alphaTimes = new FadeAlpha.AlphaTime[] { new FadeAlpha.AlphaTime() };
 		parade.copyright = Add<FadeAlphaText>("Copyright");
 		((GUIText)parade.copyright.GetComponent(typeof(GUIText))).text = "(c) Mr. Jones' Graveyard Shift";
-		parade.copyright.alphaTimes = new FadeAlpha.AlphaTime[] { new FadeAlpha.AlphaTime() };
+		parade.copyright.alphaTimes = new FadeAlpha.AlphaTime[] { Window(1, 4, 0, 1) };
 		parade.startButton = Add<EmitParticlesMouseOver>("Start Button Sparkles");
+		parade.startButton.particleEmitter.emit = false;
+		parade.startButton.particleEmitter.minEmission = 20;
 		parade.startButton.screenArea = new Rect(412, 600, 200, 60);
 		StartGame start = Add<StartGame>("Start Game");
 		start.graveyardGUI = Skin;
 		start.startButtonPosition = new Rect(412, 600, 200, 60);
+	}
+
+	static FadeAlpha.AlphaTime Window(float start, float end, float startAlpha, float endAlpha)
+	{
+		FadeAlpha.AlphaTime w = new FadeAlpha.AlphaTime();
+		w.startTime = start;
+		w.endTime = end;
+		w.startAlpha = startAlpha;
+		w.endAlpha = endAlpha;
+		return w;
 	}
 
 	static void TitleScreen()
