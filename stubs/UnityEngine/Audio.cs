@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (not Unity): AudioClip, AudioSource and AudioListener; a play prints `audio: <clip> (<length>s)`.
+// Stand-in for Unity's engine (not Unity): AudioClip, AudioSource and AudioListener; a play prints `audio: <clip> (<length>s)` unless the listener is silenced.
 using System;
 using System.Globalization;
 
@@ -38,7 +38,7 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null) Report(clip); }
 
 		static void Report(AudioClip clip) {
-			Console.WriteLine("audio: " + clip.name + " (" + clip.length.ToString(CultureInfo.InvariantCulture) + "s)");
+			if (AudioListener.volume > 0 && !AudioListener.pause) Console.WriteLine("audio: " + clip.name + " (" + clip.length.ToString(CultureInfo.InvariantCulture) + "s)");
 		}
 	}
 
