@@ -1,5 +1,6 @@
 // The host's scenes: what Unity's editor would have saved, built in code with plain values and blank art.
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -64,18 +65,34 @@ public static partial class Scenes
 		MainCamera(new Vector3(0, 1, -10), Vector3.zero);
 		SplashParade parade = Add<SplashParade>("Splash Parade");
 		parade.splashGUITex = new GUITexture[3];
-		for (int i = 0; i < parade.splashGUITex.Length; i++) parade.splashGUITex[i] = Add<GUITexture>("Splash " + i);
+		float s = parade.secondsPerSplash;
+		for (int i = 0; i < parade.splashGUITex.Length; i++) {
+			parade.splashGUITex[i] = Add<GUITexture>("Splash " + i);
+			Comp<FadeAlpha>(parade.splashGUITex[i].gameObject).alphaTimes = new FadeAlpha.AlphaTime[] { Window(i * s, i * s + 1, 0, 1), Window(i * s + s, i * s + s + 1, 1, 0) };
+		}
 		parade.blackScreenFader = Add<FadeAlpha>("Black Screen");
 		parade.blackScreenFader.gameObject.AddComponent(typeof(GUITexture));
 		parade.blackScreenFader.alphaTimes = new FadeAlpha.AlphaTime[] { new FadeAlpha.AlphaTime() };
 		parade.copyright = Add<FadeAlphaText>("Copyright");
 		((GUIText)parade.copyright.GetComponent(typeof(GUIText))).text = "(c) Mr. Jones' Graveyard Shift";
-		parade.copyright.alphaTimes = new FadeAlpha.AlphaTime[] { new FadeAlpha.AlphaTime() };
+		parade.copyright.alphaTimes = new FadeAlpha.AlphaTime[] { Window(1, 4, 0, 1) };
 		parade.startButton = Add<EmitParticlesMouseOver>("Start Button Sparkles");
+		parade.startButton.particleEmitter.emit = false;
+		parade.startButton.particleEmitter.minEmission = 20;
 		parade.startButton.screenArea = new Rect(412, 600, 200, 60);
 		StartGame start = Add<StartGame>("Start Game");
 		start.graveyardGUI = Skin;
 		start.startButtonPosition = new Rect(412, 600, 200, 60);
+	}
+
+	static FadeAlpha.AlphaTime Window(float start, float end, float startAlpha, float endAlpha)
+	{
+		FadeAlpha.AlphaTime w = new FadeAlpha.AlphaTime();
+		w.startTime = start;
+		w.endTime = end;
+		w.startAlpha = startAlpha;
+		w.endAlpha = endAlpha;
+		return w;
 	}
 
 	static void TitleScreen()
@@ -138,7 +155,17 @@ public static partial class Scenes
 		dolly.dollyOverSeconds = dolly.zoomOverSeconds = 4;
 		dolly.zoomToThisAngle = 30;
 		Comp<HelicopterBlade>(Child(Obj("Helicopter"), "Rotor", Vector3.up)).turningRate = 720;
-		Obj("Opening Cutscene").AddComponent(typeof(LoadLevelOnAwake));
+		GameObject load = Obj("Opening Cutscene");
+		load.AddComponent(typeof(LoadLevelOnAwake));
+		load.active = false;
+		dolly.StartCoroutine(SwitchOn(load, dolly.dollyOverSeconds));
+	}
+
+	// The cutscene's animation: switches the object on once the dolly has ended.
+	static IEnumerator SwitchOn(GameObject g, float seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		g.active = true;
 	}
 
 	// The trophy shelf: one trophy per prize, named as the prize (EndgameManager shows those won).
