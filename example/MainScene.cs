@@ -386,7 +386,7 @@ public static partial class Scenes
 		jobCars.firstDayLikes = new SquareItemType[] { poorCross };
 		jobCars.firstDayDislikes = new SquareItemType[0];
 		jobCars.firstDaySecondLikes = new SquareItemType[] { daisies };
-		jobCars.firstDaySecondDislikes = new SquareItemType[] { lampPost };
+		jobCars.firstDaySecondDislikes = new SquareItemType[] { bench };
 
 		DeliveryScheduler van = Add<DeliveryScheduler>("Delivery Scheduler");
 		van.arrivalHour = 9;
@@ -421,12 +421,12 @@ public static partial class Scenes
 		DayEndScreen dayEnd = Add<DayEndScreen>("Day End Screen");
 		House(dayEnd);
 		dayEnd.rewards = new Reward[] {
-			Gift("Box of Chocolates", 200, 0, "A box of chocolates would be nice, dear."),
-			Gift("Silk Scarf", 600, 0, "Thank you, darling. Now, a silk scarf would keep me warm."),
-			Gift("Pearl Necklace", 1500, 1, "Lovely! Next, pearls to show off at the bridge club."),
-			Gift("Fur Coat", 4000, 2, "Wonderful! Next, a fur coat, just like the Mayor's wife."),
-			Gift("Diamond Ring", 10000, 3, "Marvellous! Now, a diamond would prove you love me."),
-			Gift("Castle in Spain", 25000, 4, "Oh, Mr. Jones! Last of all, a castle in Spain.")
+			Gift("Box of Chocolates", 200, 0, "Chocolates! You do know the way to my heart, dear."),
+			Gift("Silk Scarf", 600, 0, "Thank you, darling. This silk scarf will keep me warm."),
+			Gift("Pearl Necklace", 1500, 1, "Lovely pearls! Wait till the bridge club sees them."),
+			Gift("Fur Coat", 4000, 2, "Wonderful! A fur coat, just like the Mayor's wife's."),
+			Gift("Diamond Ring", 10000, 3, "Marvellous! Now I know you love me."),
+			Gift("Castle in Spain", 25000, 4, "Oh, Mr. Jones! A castle in Spain!")
 		};
 		dayEnd.nagClips = new SubbedAudioClip[] {
 			Subbed("mimi nag 1", 3, "Still no present for me? Hmph."),

@@ -16,7 +16,8 @@ public static class Program
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
 		{
-			Run(line.Trim());
+			try { Run(line.Trim()); }
+			catch (Exception e) { Console.WriteLine("error: " + e.Message + " (help lists the commands)"); }
 		}
 	}
 

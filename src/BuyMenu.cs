@@ -339,6 +339,7 @@ public class Stock{
 	
 	public static void ClearStock(){
 		if(stock != null) stock.Clear();
+		pickingList.Clear();
 	}
 	
 	public static void UpdateAvailability(){

@@ -226,8 +226,8 @@ public class DayEndScreen : MonoBehaviour
 	IEnumerator MimiSpeak() {
 		// pick a clip!
 		SubbedAudioClip c = null;
-		if (boughtAGift && currentReward < rewards.Length) {
-			c = rewards[currentReward].clip;
+		if (boughtAGift) {
+			c = rewards[currentReward - 1].clip;
 			mimiHeadGraphic = mimiHappyHeadGraphic;
 		} else if (DayEndScreen.instance.giftlessDays % daysBetweenNags == 0 && DayEndScreen.instance.giftlessDays > 0) {
 			mimiHeadGraphic = mimiUnhappyHeadGraphic;

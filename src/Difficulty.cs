@@ -68,6 +68,10 @@ public class Difficulty : MonoBehaviour
         {
             instance = this;
         }
+        else
+        {
+            Destroy(gameObject);
+        }
     }
 
     public void Start()

@@ -18,7 +18,7 @@ public class FPSDisplay : MonoBehaviour {
 	
 	void OnGUI() {
 		float fps = 0f;
-		foreach(int f in sample) {
+		foreach(float f in sample) {
 			fps += f;
 		}
 		fps /= sampleSize;

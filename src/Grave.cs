@@ -226,7 +226,7 @@ public class Grave {
 						
 						bool assigned = Convert.ToBoolean(reader.GetAttribute("assigned"));
 						bool finished = Convert.ToBoolean(reader.GetAttribute("finished"));
-						float happiness = Convert.ToSingle(reader.GetAttribute("happiness"));
+						float happiness = XmlConvert.ToSingle(reader.GetAttribute("happiness"));
 						int digCount = Convert.ToInt32(reader.GetAttribute("digCount"));
 						
 						reader.ReadStartElement("grave");
@@ -473,6 +473,7 @@ public class Grave {
 		UnityEngine.Object.Destroy(graveMask.gameObject);
 		UnityEngine.Object.Destroy(gravePit.gameObject);
 		UnityEngine.Object.Destroy(graveCover.gameObject);
+		UnityEngine.Object.Destroy(stinkObject.gameObject);
 		
 	}
 		

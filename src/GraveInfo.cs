@@ -93,6 +93,7 @@ public class GraveInfo : MonoBehaviour, ITooltipped
 					
 					lineNumber++;
 				}
+				GUI.contentColor = Color.white;
 			}
 		} else if ( g.assigned && !g.finished) {
 			
@@ -210,6 +211,7 @@ public class GraveInfo : MonoBehaviour, ITooltipped
 						GUILayout.Label("Restore the value or a zombie will appear!","Grave Tooltip Section");
 					GUILayout.EndHorizontal();
 				}
+				GUI.color = Color.white;
 			
 			GUILayout.EndArea();
 			

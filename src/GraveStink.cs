@@ -10,5 +10,6 @@ public class GraveStink : MonoBehaviour {
 	public void StinkFromHappiness(float happiness) {
 		float rate = maxEmission * (1f - Mathf.Clamp01(happiness));
 		particleEmitter.minEmission = rate;
+		particleEmitter.maxEmission = rate;
 	}
 }

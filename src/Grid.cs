@@ -176,8 +176,8 @@ public partial class Grid : MonoBehaviour {
 	public static IntVector2 WorldToGridPosition(Vector3 worldPosition)
 	{
 		IntVector2 location = new IntVector2(
-			Mathf.FloorToInt(worldPosition.x + 0.5f / squareSize.x),
-			Mathf.FloorToInt(worldPosition.z + 0.5f / squareSize.y));
+			Mathf.FloorToInt(worldPosition.x / squareSize.x + 0.5f),
+			Mathf.FloorToInt(worldPosition.z / squareSize.y + 0.5f));
 		
 		return location;
 	}

@@ -19,6 +19,7 @@ public class GridEditor : MonoBehaviour {
 	
 	public static void ClickSquare(IntVector2 location)
 	{	
+		if(squareIndex == -1 && squareItemIndex == -1) return;
 		if(squareIndex > -1)
 		{
 			if(rectMode)

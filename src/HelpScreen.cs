@@ -115,7 +115,7 @@ public class HelpScreen : MonoBehaviour, ICursorOccluding, ICleanup {
 
             GUILayout.FlexibleSpace();
 
-            if (GUILayout.Button("", "help_return"))
+            if (GUILayout.Button("", "help_return") && !animating)
             {
                 StopShowing();
             }

@@ -50,12 +50,12 @@ public class InactiveUpdate : MonoBehaviour {
 	
 	void Awake () {
 		behaviours = new List<MonoBehaviour> ();
-		behavioursToRemove = new List<MonoBehaviour> ();
-		behavioursToAdd = new List<MonoBehaviour> ();
+		if (behavioursToRemove == null) behavioursToRemove = new List<MonoBehaviour> ();
+		if (behavioursToAdd == null) behavioursToAdd = new List<MonoBehaviour> ();
 		
 		lateBehaviours = new List<MonoBehaviour> ();
-		lateBehavioursToRemove = new List<MonoBehaviour> ();
-		lateBehavioursToAdd = new List<MonoBehaviour> ();
+		if (lateBehavioursToRemove == null) lateBehavioursToRemove = new List<MonoBehaviour> ();
+		if (lateBehavioursToAdd == null) lateBehavioursToAdd = new List<MonoBehaviour> ();
 	}
 	
 	void Update () {

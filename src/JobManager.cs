@@ -126,7 +126,7 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 		reader.ReadEndElement();
 		
 		reader.ReadStartElement("reputation");
-		InstantSetRep(float.Parse(reader.Value));
+		InstantSetRep(XmlConvert.ToSingle(reader.Value));
 		reader.Read();
 		reader.ReadEndElement();
 		
@@ -663,7 +663,7 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 	Job GenerateJobInternal()
 	{
 		Job j = new Job();
-		j.name = jobNames[Randomx.Index(jobNames.Length - 1)];
+		j.name = jobNames[Randomx.Index(jobNames.Length)];
 		j.daysLeft = 2;
 		
 		if (reputation <= 1.0)
@@ -868,8 +868,9 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 	{
 		for (int i = 0; i < jobQueue.Count; i++)
 		{
-			Rect tipRect = new Rect(0, 0, 250, 80);
-			if (GraveyardGUI.MouseOver(tipRect, new IntVector2(Screen.width - this.jobListWidth - 10, 10 + 100*i)))
+			Rect tipRect = new Rect(0, 0, jobListWidth, 80);
+			bool spaceForBoss = bossJobIndex != -1 && GetBossJob(bossJobIndex).showInJobQueue;
+			if (GraveyardGUI.MouseOver(tipRect, new IntVector2(Screen.width - this.jobListWidth - 10, 10 + 100*i + ((spaceForBoss) ? jobBossBoxHeight : 0))))
 			{
 				return true;
 			}

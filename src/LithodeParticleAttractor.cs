@@ -19,9 +19,9 @@ public class LithodeParticleAttractor : MonoBehaviour
 		Vector3 lithodeStoragePosition = lithodeStorageScreenRay.GetPoint(lithodeStorageDistance);
 		
 		Particle[] particles = particleEmitter.particles;
-		if (this.hasPassedPlayer == null)
+		if (this.hasPassedPlayer == null || this.hasPassedPlayer.Length < particles.Length)
 		{
-			this.hasPassedPlayer = new bool[particles.Length];
+			System.Array.Resize(ref this.hasPassedPlayer, particles.Length);
 		}
 		
 		int numberOfRemainingParticles = 0;

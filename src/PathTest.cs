@@ -21,9 +21,8 @@ public class PathTest : MonoBehaviour {
 		path = Grid.GetPath(startSquare, endSquare);
 		
 		Color c = Color.green;
-		while(path.Count > 0) {
-			path.First.Value.renderer.material.color = c;
-			path.RemoveFirst();
+		foreach(Square s in path) {
+			s.renderer.material.color = c;
 			c.r += 0.01f;
 		}
 	}

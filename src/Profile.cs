@@ -112,7 +112,7 @@ public class Profile {
 	public static bool HasGraveyard(){
 		DirectoryInfo profile = new DirectoryInfo(saveDirectoryPrefix);
 		
-		if( profile.GetFiles().Length == 0 ){
+		if( System.Array.FindAll(profile.GetFiles(), f => f.Name.Substring(0,1) != ".").Length == 0 ){
 			return false;
 		}
 		
@@ -144,7 +144,7 @@ public class Profile {
 				r.Read();
 				r.ReadToNextSibling("reputation");
 				r.ReadStartElement();
-				float reputation = float.Parse(r.Value);
+				float reputation = XmlConvert.ToSingle(r.Value);
 				
 				info.money = money;
 				info.diff = diffIndex;

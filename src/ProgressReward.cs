@@ -92,6 +92,7 @@ public class ProgressReward : ITooltipped
         {
             case PrizeType.POWERUP:
                 Debug.Log("Un-engaging Powerup :" + rewardName);
+                powerUpTool.tractorMode = false;
                 break;
 
             case PrizeType.MAGICSET:

@@ -18,6 +18,7 @@ public class Screenshot : MonoBehaviour {
 	static void Write(string directory, string file, Texture2D texture) {
 		Directory.CreateDirectory(directory);
 		File.WriteAllBytes(directory + "/" + file, texture.EncodeToPNG());
+		Destroy(texture);
 	}
 
 	public void DoScreenshot() {

@@ -115,7 +115,7 @@ public class SystemMenu : MonoBehaviour, ICursorOccluding {
 			&& !TimeManager.instance.dayEnding
 		)
 		{
-			if( showMenu )
+			if( showMenu && !switchingRes )
 				CloseMenu();
 			else
 				OpenMenu();

@@ -173,6 +173,7 @@ public class TimeManager : MonoBehaviour {
         }
 
         // Trigger any events that happen BEFORE the time is incremented
+        ConfirmEvents();
         foreach ( TimeEvent timeEvent in events ) {
             if ( timeEvent.time > timeOfDay && timeEvent.time <= now ) {
                 timeEvent.eventAtTime.Trigger( timeEvent.id );
@@ -210,6 +211,7 @@ public class TimeManager : MonoBehaviour {
         // Deal with noon / pm
         if ( hours >= 12 ) { pm = true; }
         if ( hours > 12 ) { hours -= 12; }
+        if ( hours == 0 ) { hours = 12; }
 
         return string.Format( "{0}:{1:0#}", hours, minutes ) + ( !pm ? " am" : " pm" );
     }
@@ -239,7 +241,7 @@ public class TimeManager : MonoBehaviour {
         else {
             GUILayout.Label( "c:" + JobManager.instance.jobQueue.Count + " riu?:" + JobScheduler.roadInUse );
         }
-        GUILayout.EndHorizontal();
+        GUILayout.EndVertical();
 
     }
     [ContextMenu( "End Day" )]
@@ -320,6 +322,7 @@ public class TimeManager : MonoBehaviour {
 
     public void IncrementDay() {
         instance.day++; instance.timeOfDay = ConvertTime( this.dayStarts );
+        ConfirmCleanups();
         ConfirmCleanupsToRemove();
 
         if ( mapToLoad != null ) {

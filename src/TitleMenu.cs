@@ -384,9 +384,7 @@ public class TitleMenu : MonoBehaviour {
                 textEntered = textEntered.Substring(0, textEntered.Length-1);
                 enter = true;
             }
-            else if (!char.IsLetterOrDigit(c) && c != ' ') {
-                textEntered = textEntered.Substring(0, textEntered.Length-1);
-            }
+            textEntered = new string(Array.FindAll(textEntered.ToCharArray(), ch => char.IsLetterOrDigit(ch) || ch == ' '));
         }
 
         if (textEntered.Length > maxNameLength) {

@@ -108,6 +108,7 @@ public class Tutorials : MonoBehaviour, ICursorOccluding {
         for (int i = amountToShift + 1; i < (amountToShift + 1) + numberToAdd; i++) {
             newStages[i] = new TutorialStage();
         }
+        stages = newStages;
     }
 
 	// Use this for initialization

@@ -75,7 +75,7 @@ public class ZombieManager : MonoBehaviour, IEvent, ICleanup {
             }
         }
         else {
-            lastUpdate = id;
+            lastUpdate = (int)( TimeManager.TimeOfDay / 3600 );
             ReduceHappiness( ( 1f / 24f ) * ( 1f / ( 3600f / TimeManager.instance.timeSpeed ) ) );
         }
     }

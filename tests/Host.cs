@@ -59,6 +59,15 @@ public static class Host
 		Do(tutorial ? "click This is my first time playing" : "click I'm a seasoned graveyard veteran", "frames 5");
 	}
 
+	// Runs the action as on a machine whose culture writes a decimal comma.
+	public static void WithCommaCulture(Action action)
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { action(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	public static void Do(params string[] commands)
 	{
 		foreach (string c in commands) Program.Run(c);

@@ -98,7 +98,9 @@ public class MainSceneTests
 		Assert.True(Host.Shows("Mr Jones Has: $2,500"));
 		Host.Do("click Deposit $625", "wait 4");
 		Assert.True(Host.Shows("Cash Saved For Box of Chocolates"));
-		Host.Do("click buyButton", "wait 4", "click Start Next Day", "wait 10");
+		Host.Do("click buyButton", "wait 4", "click Start Next Day", "frames 1");
+		Assert.StartsWith("Chocolates!", ((GUIText)GameObject.Find("Subtitles").GetComponent(typeof(GUIText))).text);
+		Host.Do("wait 10");
 		Assert.Equal(2, TimeManager.instance.day);
 		Assert.Equal(1875, Player.money);
 		Assert.True(Host.Shows("$1,875"));
@@ -196,6 +198,9 @@ public class MainSceneTests
 		Assert.Equal(6, Enumerable.Range(2, 3).Sum(x => Enumerable.Range(2, 2).Count(y => At(x, y).type.FullName == "Rocks")));
 		Host.Do("select Bench", "frames 1", "click Rect Mode", "tile 9 9", "click Stop Editing", "frames 1");
 		Assert.Equal("Bench", At(9, 9).item.type.FullName);
+		GridEditor.squareItemIndex = -1;
+		GridEditor.ClickSquare(new IntVector2(9, 9));
+		Assert.Equal("Bench", At(9, 9).item.type.FullName);
 
 		Host.Do("key O", "click Load", "wait 6", "key Escape", "wait 6");
 		Assert.Equal("Grass", At(2, 2).type.FullName);
@@ -246,9 +251,11 @@ public class MainSceneTests
 		SaveLoad.SaveGraveyard("Yard.xml");
 		string before = Saved("Yard.xml");
 
-		Application.LoadLevel(3);
-		Host.Do("frames 3");
-		SaveLoad.SaveGraveyard("Again.xml");
+		Host.WithCommaCulture(() => {
+			Application.LoadLevel(3);
+			Host.Do("frames 3");
+			SaveLoad.SaveGraveyard("Again.xml");
+		});
 		Assert.Equal(before, Saved("Again.xml"));
 		Assert.Equal("Rocks", At(2, 2).type.FullName);
 		Assert.Equal(TileType.CobblePath, At(3, 3).tileType);
@@ -291,6 +298,8 @@ public class MainSceneTests
 		Assert.Equal(new IntVector2(5, 5), Grid.flowerDepotList.Single());
 		Assert.Empty(Grid.headstoneDepotList);
 		Assert.Equal(new IntVector2(5, 5), Grid.FindClosestAccessible("flowers", new IntVector2(9, 2)));
+		Grid.squareSize = new Vector2(2, 2);
+		Assert.Equal(new IntVector2(2, 3), Grid.WorldToGridPosition(new Vector3(4.9f, 0, 5.1f)));
 	}
 
 	[Fact]

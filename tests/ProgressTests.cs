@@ -381,8 +381,9 @@ public class ProgressTests
 		Host.NewGame(true);
 		Grid.PlaceItem(new IntVector2(4, 8), Grid.GetSquareItemTypeFromName("Poor Cross"));
 		Grid.PlaceItem(new IntVector2(8, 8), Grid.GetSquareItemTypeFromName("Poor Cross"));
-		Grave.LoadAllFromXml(Xml("<graves>" + BuriedGrave(4, 500, 1) + BuriedGrave(8, 0, 0.5f) + "</graves>"));
+		Host.WithCommaCulture(() => Grave.LoadAllFromXml(Xml("<graves>" + BuriedGrave(4, 500, 1) + BuriedGrave(8, 0, 0.5f) + "</graves>")));
 		Grave poor = Grave.graves[0], fine = Grave.graves[1];
+		Assert.Equal(0.5f, fine.happiness);
 		ZombieManager zombies = GameObject.Find("Zombie Manager").GetComponent<ZombieManager>();
 		ParticleEmitter stink = GameObject.Find("Grave Stink(Clone)").GetComponent<ParticleEmitter>();
 		zombies.Trigger(1);
@@ -406,13 +407,15 @@ public class ProgressTests
 		Assert.Same(zombie, poor.zombie);
 		Assert.Null(fine.zombie);
 
-		fine.SetHappiness(0.1f);
-		poor.SetHappiness(0.9f);
+		TimeManager.instance.timeOfDay = 19 * 3600;
+		zombies.Trigger(1);
+		fine.SetHappiness(0.6f);
+		poor.SetHappiness(0.75f);
 		Prizes()[2].SetStatus(PrizeStatus.OWNED);
 		Player.tools.hasZombieGone = false;
 		zombies.Cleanup();
 		Assert.Equal(1f, fine.happiness);
-		Assert.Equal(0f, poor.happiness);
+		Assert.Equal(0.25f, poor.happiness, 3);
 		Assert.True(Player.tools.hasZombieGone);
 	}
 
@@ -422,7 +425,7 @@ public class ProgressTests
 		Host.NewGame(false);
 		JobScheduler cars = GameObject.Find("Job Scheduler").GetComponent<JobScheduler>();
 		Func<int> mayors = () => Object.FindObjectsOfType(typeof(CarController)).Count(c => ((CarController)c).spawningNPC.name == "Town Mayor");
-		JobManager.instance.bossJobIndex = 2;
+		JobManager.instance.bossJobIndex = -1;
 		JobManager.InstantSetRep(0.999f);
 		DayEndScreen.LoadFromXml(Xml("<dayEndProgress thermoCash=\"0\" currentReward=\"6\" giftlessDays=\"0\" />"));
 		cars.Trigger(1);

@@ -155,7 +155,7 @@ public class TitleMenuTests
 	public void NamesKeepLettersDigitsAndSpacesAndAreCut()
 	{
 		ToTitle();
-		Host.Do("type Al", "type !", "type ce 2", "type ?", "frames 1");
+		Host.Do("type Al", "type !", "type c/e. 2", "type ?", "frames 1");
 		Assert.Contains("Alce 2", Host.Texts());
 		Host.Do("type " + new string('x', 30), "frames 1");
 		Assert.Contains("Alce 2" + new string('x', 14), Host.Texts());

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public float minEmission;
+		public float minEmission, maxEmission;
 		public float maxEnergy = 1;
 		Particle[] parts = new Particle[0];
 		float owed;
