@@ -866,10 +866,10 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 	
 	public bool OccludesPosition(Vector2 position)
 	{
+		bool spaceForBoss = bossJobIndex != -1 && GetBossJob(bossJobIndex).showInJobQueue;
 		for (int i = 0; i < jobQueue.Count; i++)
 		{
 			Rect tipRect = new Rect(0, 0, jobListWidth, 80);
-			bool spaceForBoss = bossJobIndex != -1 && GetBossJob(bossJobIndex).showInJobQueue;
 			if (GraveyardGUI.MouseOver(tipRect, new IntVector2(Screen.width - this.jobListWidth - 10, 10 + 100*i + ((spaceForBoss) ? jobBossBoxHeight : 0))))
 			{
 				return true;
