@@ -104,8 +104,8 @@ public class Job{
 				
 				int requiredPath = 0;
 				
-				int sadBergerIDidntExpectCount = 0;
-				int badBergerIDidntExpectCount = 0;
+				int plainScore = 0;
+				int bonusScore = 0;
 				
 				bool surroundingUnconnectedPath = false;
 				
@@ -116,7 +116,7 @@ public class Job{
 				Dictionary<SquareItemType, int> hatedBys = new Dictionary<SquareItemType, int>();
 				
 				if(grave.headStone != null){
-					sadBergerIDidntExpectCount += Value.ScoreItem(grave.headStone.type, this);
+					plainScore += Value.ScoreItem(grave.headStone.type, this);
 				}
 				
 				foreach(Square sq in surroundingSquares){
@@ -148,24 +148,24 @@ public class Job{
 							}
 						}
 						if(sq.item.type.magic){
-							badBergerIDidntExpectCount += Value.ScoreItem(sq.item.type, this);
+							bonusScore += Value.ScoreItem(sq.item.type, this);
 							magicLikes.Add(sq.item.type);
 						}else if(isLike){
-							badBergerIDidntExpectCount += Value.ScoreItem(sq.item.type, this);
+							bonusScore += Value.ScoreItem(sq.item.type, this);
 							if(!satisfiedLikes.ContainsKey(sq.item.type)){
 								satisfiedLikes.Add(sq.item.type, 1);
 							}else{
 								satisfiedLikes[sq.item.type] += 1;
 							}
 						}else if(isDislike){//We don't want dislikes of magic stuff
-							badBergerIDidntExpectCount += Value.ScoreItem(sq.item.type, this);
+							bonusScore += Value.ScoreItem(sq.item.type, this);
 							if(!hatedBys.ContainsKey(sq.item.type)){
 								hatedBys.Add(sq.item.type, 1);
 							}else{
 								hatedBys[sq.item.type] += 1;
 							}
 						}else{
-							sadBergerIDidntExpectCount += Value.ScoreItem(sq.item.type, this);
+							plainScore += Value.ScoreItem(sq.item.type, this);
 						}
 					}
 				}
@@ -192,29 +192,29 @@ public class Job{
 				
 				if(surroundingGraves == false){
 					int val = Value.ScoreGraveNearby(surroundingGraves, this);
-					badBergerIDidntExpectCount += val;
+					bonusScore += val;
 					report.Add(new ReportEntry(EntryType.NiceThing, JobManager.instance.spaceReport, val));
 				}
 
 				if(requiredPath > 0){
 					int val = Value.ScorePathNearby(requiredPath, this);
-					badBergerIDidntExpectCount += val;
+					bonusScore += val;
 					report.Add(new ReportEntry(EntryType.NiceThing, JobManager.instance.pathReport, val));//Neato!
 				}else if(surroundingUnconnectedPath){
 					report.Add(new ReportEntry(EntryType.But, JobManager.instance.unconnectedPathReport, 0));//You suck!
 				}
 				
-				report.Add(new ReportEntry(EntryType.NiceThing, JobManager.instance.normalReport, sadBergerIDidntExpectCount));
+				report.Add(new ReportEntry(EntryType.NiceThing, JobManager.instance.normalReport, plainScore));
 				if(sawZombie){
-					int val = -(int)((sadBergerIDidntExpectCount+badBergerIDidntExpectCount)*Difficulty.Get().sawZombiePercentage);
+					int val = -(int)((plainScore+bonusScore)*Difficulty.Get().sawZombiePercentage);
 					report.Add(new ReportEntry(EntryType.Zombies, JobManager.instance.zombiesReport, val));
 				}
 				
 				bool liked = satisfiedLikes.Keys.Count == likes.Length;
 				bool nothingDisliked = hatedBys.Keys.Count == 0;
 
-				if(!sawZombie && requiredPath > 0 && !surroundingGraves && liked && nothingDisliked && sadBergerIDidntExpectCount+badBergerIDidntExpectCount > GetTypeDef().lowerPrice){
-					int newValue = Mathfx.Min(JobManager.instance.jobTypeDef[type].upperPrice, badBergerIDidntExpectCount+sadBergerIDidntExpectCount);
+				if(!sawZombie && requiredPath > 0 && !surroundingGraves && liked && nothingDisliked && plainScore+bonusScore > GetTypeDef().lowerPrice){
+					int newValue = Mathfx.Min(JobManager.instance.jobTypeDef[type].upperPrice, bonusScore+plainScore);
 					tip = Mathfx.Max((int)(newValue*Difficulty.Get().perfectBonus), 2);
 					report.Add(new ReportEntry(EntryType.NiceThing, JobManager.instance.perfectGraveReport, tip));
 				}
