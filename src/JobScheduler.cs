@@ -123,7 +123,7 @@ public class JobScheduler : MonoBehaviour, IEvent
 			// Endgame job
 			if (JobManager.instance.reputation == 1.0f && DayEndScreen.LastGiftBought && !bossRoadInUse && !EndgameManager.AbleToOfferEndgame())
 			{
-				bossCar = Car.SpawnCar(b != null ? b.carType : Car.RandomCar((int)SquareItemType.SuperRichNPC), bossCarPath, endGameNPC, (IntVector2)bossJobNPCLocation);
+				bossCar = Car.SpawnCar(b != null ? b.carType : Car.RandomCar(SquareItemType.SuperRichNPC), bossCarPath, endGameNPC, (IntVector2)bossJobNPCLocation);
 				bossRoadInUse = true;
 			}
 		}
