@@ -535,17 +535,13 @@ public class Tutorials : MonoBehaviour, ICursorOccluding {
             return;
         }
         
-        bool b = bool.Parse(reader.GetAttribute("enabled"));
-        instance.playerWantsTutorials = b;
+        instance.playerWantsTutorials = bool.Parse(reader.GetAttribute("enabled"));
 
-        bool b2 = bool.Parse(reader.GetAttribute("displayStoreHelp"));
-        displayStoreHelp = b2;
+        displayStoreHelp = bool.Parse(reader.GetAttribute("displayStoreHelp"));
 
-        bool b3 = bool.Parse(reader.GetAttribute("usedAxe"));
-        usedAxe = b3;
+        usedAxe = bool.Parse(reader.GetAttribute("usedAxe"));
 
-        bool b4 = bool.Parse(reader.GetAttribute("hasDeclinedRich"));
-        hasDeclinedRich = b4;
+        hasDeclinedRich = bool.Parse(reader.GetAttribute("hasDeclinedRich"));
 
         if (TimeManager.instance.day != 1)
         {
