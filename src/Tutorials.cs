@@ -419,7 +419,7 @@ public class Tutorials : MonoBehaviour, ICursorOccluding {
         if (instance.firstGrave == null)
             return false;
 
-        return Grave.GetSurroundingSelection(instance.firstGrave).Contains((Vector2)s.location);
+        return Grave.GetSurroundingSelection(instance.firstGrave).Contains(s.location);
     }
 
     // no time block when the unpredictability of the first job is foisted upon the player...
