@@ -366,7 +366,7 @@ public partial class Grid : MonoBehaviour {
 			Square neighbor = GetSquare(square.location + neighborOffsets[i]);
 			if(neighbor == null || !neighbor.Passable) continue;
 			
-			neighbors += (1 << (i & 31));
+			neighbors += (1 << i);
 		}
 		
 		return neighbors;
