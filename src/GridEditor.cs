@@ -27,7 +27,7 @@ public class GridEditor : MonoBehaviour {
 				if(firstClick != null)
 				{
 					Rect fullRect = Mathfx.BoundPoints(
-						new Vector2[] { (Vector2)firstClick.location, (Vector2)location });
+						new Vector2[] { firstClick.location, location });
 					
 					fullRect.width 	+= 1;
 					fullRect.height += 1;
