@@ -507,7 +507,7 @@ public class Grave {
 		assigned = true;
 		headStone.collectible = false;
 		
-		if (job.type < 2) {
+		if (job.type < JobType.RICH) {
 			coffin = (Transform)UnityEngine.Object.Instantiate(coffinPrefabs[0],gravePit.position,headStone.transform.rotation);
 		} else {
 			coffin = (Transform)UnityEngine.Object.Instantiate(coffinPrefabs[1],gravePit.position,headStone.transform.rotation);
@@ -521,7 +521,7 @@ public class Grave {
 		assigned = true;
 		headStone.collectible = false;
 		if (!finished) {
-			coffin = (Transform)UnityEngine.Object.Instantiate(coffinPrefabs[job.type < 2 ? 0 : 1],gravePit.position,headStone.transform.rotation);
+			coffin = (Transform)UnityEngine.Object.Instantiate(coffinPrefabs[job.type < JobType.RICH ? 0 : 1],gravePit.position,headStone.transform.rotation);
 		}
 	}
 	
