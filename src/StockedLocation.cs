@@ -120,7 +120,7 @@ public class StockedLocation : MonoBehaviour {
 		
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label(((StockCategory)category) + "s", "Header");
+		GUILayout.Label(category + "s", "Header");
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
 		
@@ -136,7 +136,7 @@ public class StockedLocation : MonoBehaviour {
 			}
 			
 			if(s.icon == null && GUILayout.Button(s.ShortName + "(" + Stock.stock[s].owned + ")", "ImageWell")
-					|| (s.icon != null && GUILayout.Button((Texture)s.icon, "ImageWell")) ) {
+					|| (s.icon != null && GUILayout.Button(s.icon, "ImageWell")) ) {
 				Player.tools.SwitchTool("Hand");
 				Player.SetHolding(s.CreateInstance(Vector3.zero, Quaternion.identity));
 				Stock.stock[s].owned--;
