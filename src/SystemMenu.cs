@@ -280,9 +280,8 @@ public class SystemMenu : MonoBehaviour, ICursorOccluding {
 			GUILayout.BeginHorizontal();
 			if( GUILayout.Button("No") || remaining < 0f )
 			{
-				Resolution resolution = ValidResolutions[ oldResolution ];
 				Screen.SetResolution(
-					resolution.width,
+					ValidResolutions[ oldResolution ].width,
 					ValidResolutions[ oldResolution ].height,
 					fullscreen,
 					ValidResolutions[ oldResolution ].refreshRate
@@ -357,9 +356,8 @@ public class SystemMenu : MonoBehaviour, ICursorOccluding {
 			if( oldSelectedRes != selectedRes )
 			{
 				oldResolution = oldSelectedRes;
-				Resolution resolution = ValidResolutions[ selectedRes ];
 				Screen.SetResolution(
-					resolution.width,
+					ValidResolutions[ selectedRes ].width,
 					ValidResolutions[ selectedRes ].height,
 					fullscreen,
 					ValidResolutions[ selectedRes ].refreshRate
