@@ -69,8 +69,7 @@ public class ProgressReward : ITooltipped
                 Debug.Log("Giving player magic set :" + rewardName);
                 foreach(SquareItemType type in MagicItemSet)
                 {
-                    StockCount add = Stock.stock[type];
-                    add.owned += 1;
+                    Stock.stock[type].owned += 1;
                 }
                 Tutorials.ShowTip("magicitem");
                 break;
