@@ -8,16 +8,16 @@ public class Car : MonoBehaviour {
 	
 	static public CarController RandomCar(int jobType) {
 		switch(jobType) {
-		case (int)SquareItemType.PoorNPC:
-			return poorCars[Randomx.Index(poorCars.Length)] as CarController;
-		case (int)SquareItemType.AverageNPC:
-			return averageCars[Randomx.Index(averageCars.Length)] as CarController;
-		case (int)SquareItemType.RichNPC:
-			return richCars[Randomx.Index(richCars.Length)] as CarController;
-		case (int)SquareItemType.SuperRichNPC:
-			return sRichCars[Randomx.Index(sRichCars.Length)] as CarController;
+		case SquareItemType.PoorNPC:
+			return poorCars[Randomx.Index(poorCars.Length)];
+		case SquareItemType.AverageNPC:
+			return averageCars[Randomx.Index(averageCars.Length)];
+		case SquareItemType.RichNPC:
+			return richCars[Randomx.Index(richCars.Length)];
+		case SquareItemType.SuperRichNPC:
+			return sRichCars[Randomx.Index(sRichCars.Length)];
 		default:
-			return averageCars[Randomx.Index(averageCars.Length)] as CarController;
+			return averageCars[Randomx.Index(averageCars.Length)];
 		}
 	}
 	
