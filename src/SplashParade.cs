@@ -33,8 +33,7 @@ public class SplashParade : MonoBehaviour {
 				loadedTextures[numAssigned] = newTex;
 				
 				//assign the texture to this spot: (and move on to the next one)
-				Texture texToLoad = newTex;
-				splashGUITex[numAssigned].texture = texToLoad;
+				splashGUITex[numAssigned].texture = newTex;
 				numAssigned++;
 			}
 			else{
