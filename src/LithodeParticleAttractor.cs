@@ -54,12 +54,12 @@ public class LithodeParticleAttractor : MonoBehaviour
 		Particle[] remainingParticles = new Particle[numberOfRemainingParticles];
 		bool[] newHasPassedPlayer = new bool[numberOfRemainingParticles];
 		int j = 0;
-		for (int j2 = 0; j2 < particles.Length; j2++)
+		for (int index = 0; index < particles.Length; index++)
 		{
-			if (particles[j2].energy > 0.0f)
+			if (particles[index].energy > 0.0f)
 			{
-				newHasPassedPlayer[j] = hasPassedPlayer[j2];
-				remainingParticles[j++] = particles[j2];
+				newHasPassedPlayer[j] = hasPassedPlayer[index];
+				remainingParticles[j++] = particles[index];
 			}
 		}
 		
