@@ -142,7 +142,7 @@ public class Funeral : MonoBehaviour {
 				if (g.jobType < 0 || job == null || g.jobType == job.type) pool.Add(g);
 			}
 		}
-		int wanted = Mathf.Min(spots - chosen.Count, 2 + (job != null ? job.type : 3));
+		int wanted = Mathf.Min(spots - chosen.Count, 2 + (job != null ? job.type : JobType.SUPERRICH));
 		for (int i = 0; i < wanted && pool.Count > 0; i++) {
 			chosen.Add(pool[Randomx.Index(pool.Count)]);
 		}
