@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Funerals (JOBS.md 17): the hearse and its director, the ceremony, the report, the pay, reputation and lithodes.
+// Funerals: the hearse and its director, the ceremony, the report, the pay, reputation and lithodes.
 // The job on the scene's type 0 costs $60 - $150; on the host's difficulty a Poor Cross is worth $66, a liked item $6 more
 // than its own worth (Daisies $17), a disliked one -$6, the space and the path $6 each, the magic urn $30.
 public class FuneralTests

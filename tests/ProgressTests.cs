@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Reputation and land, prizes, boss jobs, zombies and ghosts, the endgame (JOBS.md 20-23).
+// Reputation and land, prizes, boss jobs, zombies and ghosts, the endgame.
 public class ProgressTests
 {
 	static void Cheats()

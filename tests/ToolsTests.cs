@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Cars and NPCs, walking and the tools (JOBS.md 9-16) in scene 3 as the host builds it. Mr. Jones starts at (9, 2); rocks at
+// Cars and NPCs, walking and the tools in scene 3 as the host builds it. Mr. Jones starts at (9, 2); rocks at
 // (5, 10)-(6, 10); the boxes at (0, 4), (0, 6), (0, 8), the garbage at (0, 10); a bench at (8, 11), trees at (7, 4) and (5, 6).
 public class ToolsTests
 {
