@@ -284,8 +284,7 @@ public static partial class Scenes
 
 	static FadableGUIText Fadable(string name, string text)
 	{
-		FadableGUIText f = Label(name, text).gameObject.AddComponent<FadableGUIText>();
-		return f;
+		return Label(name, text).gameObject.AddComponent<FadableGUIText>();
 	}
 
 	static TiledDecal Decal(string name, TileType tileType)
