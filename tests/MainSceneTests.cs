@@ -266,7 +266,7 @@ public class MainSceneTests
 		Assert.Equal(2, JobManager.instance.jobQueue.Count);
 		Assert.Same(At(6, 3).grave, JobManager.instance.jobQueue[0].grave);
 		Assert.Equal(JobState.Assigned, JobManager.instance.jobQueue[0].state);
-		Assert.Equal(150, (Find<DayEndScreen>()).thermoCash);
+		Assert.Equal(150, Find<DayEndScreen>().thermoCash);
 	}
 
 	[Fact]
