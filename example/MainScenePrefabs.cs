@@ -196,7 +196,6 @@ public static partial class Scenes
 		frontStep.special = true;
 		Comp<EndDaySpot>(frontStep.gameObject).text = "Go to bed and end the day?";
 		lots = new SquareType[3];
-		string[] roman = { "I", "II", "III" };
 		for (int i = 0; i < lots.Length; i++) {
 			lots[i] = SqType("Lot For Sale " + roman[i], false, false, "More land for the graveyard, for sale once your reputation is high enough.");
 			lots[i].special = true;
