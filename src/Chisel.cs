@@ -128,13 +128,13 @@ public class Chisel : Tool, IMouseMover {
 			
 			int score = Value.ScoreGrave(grave, j);
 			
-			bool aboveRange = score <= JobManager.instance.jobTypeDef[j.type].upperPrice;
+			bool underTop = score <= JobManager.instance.jobTypeDef[j.type].upperPrice;
 			bool inRange = score >= JobManager.instance.jobTypeDef[j.type].lowerPrice;
-			GUI.color = !inRange ? Color.red : !aboveRange ? Color.yellow : Color.green;
+			GUI.color = !inRange ? Color.red : !underTop ? Color.yellow : Color.green;
 			if (!inRange) Tutorials.ShowTip ("dontchislered");
 			if (GUILayout.Button(j.name + " ($" + GraveyardGUI.Cash(score) + ")")) {
 				chosenJob = j;
-                if (inRange && aboveRange)
+                if (inRange && underTop)
                 {
                     Player.audioSource.PlayOneShot(greenChiselSound);
                 }

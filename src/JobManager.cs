@@ -797,10 +797,10 @@ public class JobManager : MonoBehaviour, ICursorOccluding
 			{
 				int score = Value.ScoreGrave(j.grave, j);
 				
-				bool overTop = (score <= instance.jobTypeDef[j.type].upperPrice);
+				bool underTop = (score <= instance.jobTypeDef[j.type].upperPrice);
 				bool overBottom = (score >= instance.jobTypeDef[j.type].lowerPrice);
 				
-				styleString = "JobBox_" + (!overBottom ? "Red" : (!overTop ? "Yellow" : "Green"));
+				styleString = "JobBox_" + (!overBottom ? "Red" : (!underTop ? "Yellow" : "Green"));
 			}
 			
 			GUILayout.BeginVertical(styleString);
